@@ -27,7 +27,7 @@ namespace MELRANEX.Dashboard.BusinessLayer
             Service _Service = new Service();
             switch (Kpi)
             {
-                case Kpis.InstitutionBasedSatisfactionRate:
+                case Kpis.GetInstitutionBasedSatisfactionRate:
                     // Convert.ToInt32 turns a null parameter into 0 and throws FormatException on
                     // non-numeric strings.
                     _DataSet = _Service.GetInstitutionBasedSatisfactionRate(Convert.ToInt32(Parameters[0]), Convert.ToInt32(Parameters[1]), Convert.ToInt32(Parameters[2]), Convert.ToInt32(Parameters[3]), Convert.ToInt32(Parameters[4]));
@@ -37,7 +37,7 @@ namespace MELRANEX.Dashboard.BusinessLayer
                     }
 
                     break;
-                case Kpis.CityBasedSatisfactionRate:
+                case Kpis.GetCityBasedSatisfactionRate:
                     _DataSet = _Service.GetCityBasedSatisfactionRate(Convert.ToInt32(Parameters[0]), Convert.ToInt32(Parameters[1]), Convert.ToInt32(Parameters[2]), Convert.ToInt32(Parameters[3]), Convert.ToInt32(Parameters[4]));
                     if (_DataSet != null && _DataSet.Tables.Count > 0)
                     {
@@ -45,7 +45,7 @@ namespace MELRANEX.Dashboard.BusinessLayer
                     }
 
                     break;
-                case Kpis.ProvinceBasedSatisfactionRate:
+                case Kpis.GetProvinceBasedSatisfactionRate:
                     _DataSet = _Service.GetProvinceBasedSatisfactionRate(Convert.ToInt32(Parameters[0]), Convert.ToInt32(Parameters[1]), Convert.ToInt32(Parameters[2]), Convert.ToInt32(Parameters[3]), Convert.ToInt32(Parameters[4]));
                     if (_DataSet != null && _DataSet.Tables.Count > 0)
                     {
@@ -53,7 +53,7 @@ namespace MELRANEX.Dashboard.BusinessLayer
                     }
 
                     break;
-                case Kpis.CityBasedSatisfactionRateList:
+                case Kpis.GetCityBasedSatisfactionRateList:
                     _DataSet = _Service.GetCityBasedSatisfactionRateList(Convert.ToInt32(Parameters[0]), Convert.ToInt32(Parameters[1]), Convert.ToInt32(Parameters[2]), Convert.ToInt32(Parameters[3]), Convert.ToInt32(Parameters[4]), Convert.ToInt32(Parameters[5]));
                     if (_DataSet != null && _DataSet.Tables.Count > 0)
                     {
@@ -61,7 +61,7 @@ namespace MELRANEX.Dashboard.BusinessLayer
                     }
 
                     break;
-                case Kpis.ProvinceBasedSatisfactionRateList:
+                case Kpis.GetProvinceBasedSatisfactionRateList:
                     _DataSet = _Service.GetProvinceBasedSatisfactionRateList(Convert.ToInt32(Parameters[0]), Convert.ToInt32(Parameters[1]), Convert.ToInt32(Parameters[2]), Convert.ToInt32(Parameters[3]), Convert.ToInt32(Parameters[4]), Convert.ToInt32(Parameters[5]));
                     if (_DataSet != null && _DataSet.Tables.Count > 0)
                     {
@@ -69,7 +69,7 @@ namespace MELRANEX.Dashboard.BusinessLayer
                     }
 
                     break;
-                case Kpis.InstitutionListBasedSatisfactionRateList:
+                case Kpis.GetInstitutionListBasedSatisfactionRateList:
                     // The third parameter is passed as a string here, for example a list of IDs,
                     // and Convert.ToString turns null into an empty string.
                     _DataSet = _Service.GetInstitutionListBasedSatisfactionRateList(Convert.ToInt32(Parameters[0]), Convert.ToInt32(Parameters[1]), Convert.ToString(Parameters[2]), Convert.ToInt32(Parameters[3]), Convert.ToInt32(Parameters[4]));
@@ -79,7 +79,7 @@ namespace MELRANEX.Dashboard.BusinessLayer
                     }
 
                     break;
-                case Kpis.CityListBasedSatisfactionRateList:
+                case Kpis.GetCityListBasedSatisfactionRateList:
                     // Takes six parameters with the third as a string; its position differs from
                     // the int-only List calls.
                     _DataSet = _Service.GetCityListBasedSatisfactionRateList(Convert.ToInt32(Parameters[0]), Convert.ToInt32(Parameters[1]), Convert.ToString(Parameters[2]), Convert.ToInt32(Parameters[3]), Convert.ToInt32(Parameters[4]), Convert.ToInt32(Parameters[5]));
@@ -89,7 +89,7 @@ namespace MELRANEX.Dashboard.BusinessLayer
                     }
 
                     break;
-                case Kpis.InstitutionBasedSatisfactionRateMonthlyList:
+                case Kpis.GetInstitutionBasedSatisfactionRateMonthlyList:
                     _DataSet = _Service.GetInstitutionBasedSatisfactionRateMonthlyList(Convert.ToInt32(Parameters[0]), Convert.ToInt32(Parameters[1]), Convert.ToInt32(Parameters[2]), Convert.ToInt32(Parameters[3]));
                     if (_DataSet != null && _DataSet.Tables.Count > 0)
                     {
@@ -98,9 +98,7 @@ namespace MELRANEX.Dashboard.BusinessLayer
 
                     break;
 
-                // The enum member spelling differs from the service method name; both must stay as
-                // they are.
-                case Kpis.InstutionDepartmentBasedSatisfactionRateList:
+                case Kpis.GetInstitutionDepartmentBasedSatisfactionRateList:
                     _DataSet = _Service.GetInstitutionDepartmentBasedSatisfactionRateList(Convert.ToInt32(Parameters[0]), Convert.ToInt32(Parameters[1]), Convert.ToInt32(Parameters[2]), Convert.ToInt32(Parameters[3]));
                     if (_DataSet != null && _DataSet.Tables.Count > 0)
                     {
