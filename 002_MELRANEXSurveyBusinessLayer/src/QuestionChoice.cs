@@ -109,7 +109,7 @@ namespace MELRANEX.Survey.BusinessLayer
 
 			Database _db;
 			_db = DatabaseFactory.CreateDatabase(Constants.CONNECTION_STRING_NAME);
-			DbCommand _dbCommand = _db.GetStoredProcCommand(Constants.SP_SURVEY_QUESTION_CHOICE_LOAD);
+			DbCommand _dbCommand = _db.GetStoredProcCommand(Constants.SP_SURVEY_QUESTION_CHOICE_INSERT);
 			_db.AddInParameter(_dbCommand, "@pstrQuestionChoiceText", System.Data.DbType.String, this.QuestionChoiceText);
 			_db.AddInParameter(_dbCommand, "@pintQuestionID", System.Data.DbType.Int32, this.QuestionID);
 			_db.AddInParameter(_dbCommand, "@pintPoint", System.Data.DbType.Int32, this.Point);
@@ -132,7 +132,7 @@ namespace MELRANEX.Survey.BusinessLayer
 		{
 			Database _db;
 			_db = DatabaseFactory.CreateDatabase(Constants.CONNECTION_STRING_NAME);
-			DbCommand _dbCommand = _db.GetStoredProcCommand(Constants.SP_SURVEY_QUESTION_CHOICE_LOAD);
+			DbCommand _dbCommand = _db.GetStoredProcCommand(Constants.SP_SURVEY_QUESTION_CHOICE_UPDATE);
 			_db.AddInParameter(_dbCommand, "@pintQuestionChoiceID", System.Data.DbType.Int32, this.QuestionChoiceID);
 			_db.AddInParameter(_dbCommand, "@pstrQuestionChoiceText", System.Data.DbType.String, this.QuestionChoiceText);
 			_db.AddInParameter(_dbCommand, "@pintQuestionID", System.Data.DbType.Int32, this.QuestionID);

@@ -191,7 +191,7 @@ namespace MELRANEX.Survey.BusinessLayer
             int _save = 0;
             Database _db;
             _db = DatabaseFactory.CreateDatabase(Constants.CONNECTION_STRING_NAME);
-            DbCommand _dbCommand = _db.GetStoredProcCommand(Constants.SP_SURVEY_QUESTION_INSERT);
+            DbCommand _dbCommand = _db.GetStoredProcCommand(Constants.SP_SURVEY_QUESTION_GROUP_INSERT);
             _db.AddInParameter(_dbCommand, "@pstrQuestionGroupName", System.Data.DbType.String,this.QuestionGroupName);
             _db.AddInParameter(_dbCommand, "@pstrDescription", System.Data.DbType.String, this.Description);
             _db.AddInParameter(_dbCommand, "@pintSurveyTypeID", System.Data.DbType.Int32, System.Convert.ToInt32(this.SurveyType));
@@ -222,7 +222,7 @@ namespace MELRANEX.Survey.BusinessLayer
         {
             Database _db;
             _db = DatabaseFactory.CreateDatabase(Constants.CONNECTION_STRING_NAME);
-            DbCommand _dbCommand = _db.GetStoredProcCommand(Constants.SP_SURVEY_QUESTION_INSERT);
+            DbCommand _dbCommand = _db.GetStoredProcCommand(Constants.SP_SURVEY_QUESTION_GROUP_UPDATE);
             _db.AddInParameter(_dbCommand, "@pintQuestionGroupID", System.Data.DbType.Int32, QuestionGroupID);
             _db.AddInParameter(_dbCommand, "@pstrQuestionGroupName", System.Data.DbType.String, this.QuestionGroupName);
             _db.AddInParameter(_dbCommand, "@pstrDescription", System.Data.DbType.String, this.Description);

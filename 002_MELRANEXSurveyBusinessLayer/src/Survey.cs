@@ -511,6 +511,7 @@ namespace MELRANEX.Survey.BusinessLayer {
             DB.AddInParameter(DBC, "@pintInstitutionID", DbType.Int32, InstitutionID);
             DB.AddInParameter(DBC, "@pdteApplicationDate", DbType.DateTime, SurveyDate);
             DB.AddInParameter(DBC, "@pintGender", DbType.Int32, Convert.ToInt32(Gender));
+            DB.AddInParameter(DBC, "@pintAge", DbType.Int32, Age);
             DB.AddInParameter(DBC, "@pstrOccupation", DbType.String,Occupation);
             DB.AddInParameter(DBC, "@pintEducationLevel", DbType.Int32, Convert.ToInt32(EducationLevel));
             DB.AddInParameter(DBC, "@pintSocialSecurity", DbType.Int32, Convert.ToInt32(SocialSecurity));
@@ -520,8 +521,7 @@ namespace MELRANEX.Survey.BusinessLayer {
             DB.AddInParameter(DBC, "@pintRecorderID", DbType.Int32, RecorderID);
             DB.AddInParameter(DBC, "@pdteRecordedDate", DbType.DateTime, RecordedDate);       
             
-            // Success depends on the procedure reporting at least one affected row. Age is not
-            // passed to the update procedure, so a changed age is not written by this call.
+            // Success depends on the procedure reporting at least one affected row.
             if(DB.ExecuteNonQuery(DBC) > 0) {
                 return true;
             }
@@ -572,7 +572,7 @@ namespace MELRANEX.Survey.BusinessLayer {
 
                             DBC = DB.GetStoredProcCommand(Constants.SP_SURVEY_INSTANCE_QUESTION_ANSWER_UPDATE);
                             DB.AddInParameter(DBC, "@pintSurveyID", DbType.Int32, SurveyID);
-                            DB.AddInParameter(DBC, "@pintQuestionID", DbType.Int32, selectedChoice.QuestionID);
+                            DB.AddInParameter(DBC, "@pintQuestionID", DbType.Int32, ((Question)questionDE.Value).QuestionID);
                             DB.AddInParameter(DBC, "@pintQuestionChoiceID", DbType.Int32, selectedChoice.QuestionChoiceID);
                             DB.AddInParameter(DBC, "@pstrQuestionChoiceOtherText", DbType.String, selectedChoice.QuestionChoiceOtherText);
 
