@@ -133,9 +133,10 @@ namespace MELRANEX.Common
 
         /// <summary>
         /// Institution and department satisfaction list, matching
-        /// Kpis.GetInstitutionDepartmentBasedSatisfactionRateList (9).
+        /// Kpis.GetInstitutionDepartmentBasedSatisfactionRateList (9). "Dept" keeps the name within
+        /// the 64 characters that a MariaDB procedure name may have.
         /// </summary>
-        public static string SP_SERVICE_GET_INST_DEPT_BASED_SATISFACTION_RATE_LIST = "sp_ServiceLayer_GetInstitutionDepartmentBasedSatisfactionRateList";
+        public static string SP_SERVICE_GET_INST_DEPT_BASED_SATISFACTION_RATE_LIST = "sp_ServiceLayer_GetInstitutionDeptBasedSatisfactionRateList";
         #endregion
     }
 }
