@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
-# Builds and tests the three libraries against the project's private MariaDB.
+# Builds, starts the example site (with the project's private MariaDB) and tests the three libraries.
 set -euo pipefail
 cd "$(dirname "$0")"
-database/start.sh
+example/start.sh
 dotnet test MELRANEX.sln
