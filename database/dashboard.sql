@@ -29,6 +29,16 @@ INSERT INTO Kpi (KpiID, KpiName, KpiTypeID) VALUES
   (8, 'GetInstitutionBasedSatisfactionRateMonthlyList', 3),
   (9, 'GetInstitutionDepartmentBasedSatisfactionRateList', 2);
 
+-- Each survey with its institution's type and the province and city that the institution lies in.
+CREATE OR REPLACE VIEW SurveyInstancePlace AS
+SELECT s.SurveyInstanceID, s.InstitutionID, s.ApplicationDate, s.SurveyType, s.TotalPoint, i.InstitutionName,
+  i.InstitutionTypeID, p.ProvinceID, p.ProvinceName, c.CityID, c.CityName
+FROM SurveyInstance s
+  JOIN Institution i ON i.InstitutionID = s.InstitutionID
+  JOIN District d ON d.DistrictID = i.DistrictID
+  JOIN Province p ON p.ProvinceID = d.ProvinceID
+  JOIN City c ON c.CityID = p.CityID;
+
 DELIMITER //
 
 DROP PROCEDURE IF EXISTS sp_Dashboard_KpiTypesLoadByID //
@@ -76,51 +86,35 @@ DROP PROCEDURE IF EXISTS sp_ServiceLayer_GetCityBasedSatisfactionRate //
 CREATE PROCEDURE sp_ServiceLayer_GetCityBasedSatisfactionRate(pintCityID INT, pintSurveyType INT, pintYear INT, pintStartMonth INT, pintEndMonth INT)
 BEGIN
   SELECT COALESCE(ROUND(AVG(s.TotalPoint), 2), 0) AS Rate, COUNT(*) AS NumberOfSurvey
-  FROM SurveyInstance s
-  JOIN Institution i ON i.InstitutionID = s.InstitutionID
-  JOIN District d ON d.DistrictID = i.DistrictID
-  JOIN Province p ON p.ProvinceID = d.ProvinceID
-  JOIN City c ON c.CityID = p.CityID
-  WHERE c.CityID = pintCityID AND s.SurveyType = pintSurveyType AND YEAR(s.ApplicationDate) = pintYear
+  FROM SurveyInstancePlace s
+  WHERE s.CityID = pintCityID AND s.SurveyType = pintSurveyType AND YEAR(s.ApplicationDate) = pintYear
     AND MONTH(s.ApplicationDate) BETWEEN pintStartMonth AND pintEndMonth;
 END //
 DROP PROCEDURE IF EXISTS sp_ServiceLayer_GetProvinceBasedSatisfactionRate //
 CREATE PROCEDURE sp_ServiceLayer_GetProvinceBasedSatisfactionRate(pintProvinceID INT, pintSurveyType INT, pintYear INT, pintStartMonth INT, pintEndMonth INT)
 BEGIN
   SELECT COALESCE(ROUND(AVG(s.TotalPoint), 2), 0) AS Rate, COUNT(*) AS NumberOfSurvey
-  FROM SurveyInstance s
-  JOIN Institution i ON i.InstitutionID = s.InstitutionID
-  JOIN District d ON d.DistrictID = i.DistrictID
-  JOIN Province p ON p.ProvinceID = d.ProvinceID
-  JOIN City c ON c.CityID = p.CityID
-  WHERE p.ProvinceID = pintProvinceID AND s.SurveyType = pintSurveyType AND YEAR(s.ApplicationDate) = pintYear
+  FROM SurveyInstancePlace s
+  WHERE s.ProvinceID = pintProvinceID AND s.SurveyType = pintSurveyType AND YEAR(s.ApplicationDate) = pintYear
     AND MONTH(s.ApplicationDate) BETWEEN pintStartMonth AND pintEndMonth;
 END //
 DROP PROCEDURE IF EXISTS sp_ServiceLayer_GetCityBasedSatisfactionRateList //
 CREATE PROCEDURE sp_ServiceLayer_GetCityBasedSatisfactionRateList(pintCityID INT, pintInstitutionTypeID INT, pintSurveyType INT, pintYear INT, pintStartMonth INT, pintEndMonth INT)
 BEGIN
-  SELECT p.ProvinceID, p.ProvinceName, ROUND(AVG(s.TotalPoint), 2) AS Rate, COUNT(*) AS NumberOfSurvey
-  FROM SurveyInstance s
-  JOIN Institution i ON i.InstitutionID = s.InstitutionID
-  JOIN District d ON d.DistrictID = i.DistrictID
-  JOIN Province p ON p.ProvinceID = d.ProvinceID
-  JOIN City c ON c.CityID = p.CityID
-  WHERE c.CityID = pintCityID AND i.InstitutionTypeID = pintInstitutionTypeID AND s.SurveyType = pintSurveyType AND YEAR(s.ApplicationDate) = pintYear
+  SELECT s.ProvinceID, s.ProvinceName, ROUND(AVG(s.TotalPoint), 2) AS Rate, COUNT(*) AS NumberOfSurvey
+  FROM SurveyInstancePlace s
+  WHERE s.CityID = pintCityID AND s.InstitutionTypeID = pintInstitutionTypeID AND s.SurveyType = pintSurveyType AND YEAR(s.ApplicationDate) = pintYear
     AND MONTH(s.ApplicationDate) BETWEEN pintStartMonth AND pintEndMonth
-  GROUP BY p.ProvinceID, p.ProvinceName ORDER BY p.ProvinceName;
+  GROUP BY s.ProvinceID, s.ProvinceName ORDER BY s.ProvinceName;
 END //
 DROP PROCEDURE IF EXISTS sp_ServiceLayer_GetProvinceBasedSatisfactionRateList //
 CREATE PROCEDURE sp_ServiceLayer_GetProvinceBasedSatisfactionRateList(pintProvinceID INT, pintInstitutionTypeID INT, pintSurveyType INT, pintYear INT, pintStartMonth INT, pintEndMonth INT)
 BEGIN
-  SELECT i.InstitutionID, i.InstitutionName, ROUND(AVG(s.TotalPoint), 2) AS Rate, COUNT(*) AS NumberOfSurvey
-  FROM SurveyInstance s
-  JOIN Institution i ON i.InstitutionID = s.InstitutionID
-  JOIN District d ON d.DistrictID = i.DistrictID
-  JOIN Province p ON p.ProvinceID = d.ProvinceID
-  JOIN City c ON c.CityID = p.CityID
-  WHERE p.ProvinceID = pintProvinceID AND i.InstitutionTypeID = pintInstitutionTypeID AND s.SurveyType = pintSurveyType AND YEAR(s.ApplicationDate) = pintYear
+  SELECT s.InstitutionID, s.InstitutionName, ROUND(AVG(s.TotalPoint), 2) AS Rate, COUNT(*) AS NumberOfSurvey
+  FROM SurveyInstancePlace s
+  WHERE s.ProvinceID = pintProvinceID AND s.InstitutionTypeID = pintInstitutionTypeID AND s.SurveyType = pintSurveyType AND YEAR(s.ApplicationDate) = pintYear
     AND MONTH(s.ApplicationDate) BETWEEN pintStartMonth AND pintEndMonth
-  GROUP BY i.InstitutionID, i.InstitutionName ORDER BY i.InstitutionName;
+  GROUP BY s.InstitutionID, s.InstitutionName ORDER BY s.InstitutionName;
 END //
 DROP PROCEDURE IF EXISTS sp_ServiceLayer_GetInstitutionListBasedSatisfactionRateList //
 CREATE PROCEDURE sp_ServiceLayer_GetInstitutionListBasedSatisfactionRateList(pintSurveyType INT, pintYear INT, pstrInstitutionIDList VARCHAR(4000), pintStartMonth INT, pintEndMonth INT)
@@ -135,15 +129,11 @@ END //
 DROP PROCEDURE IF EXISTS sp_ServiceLayer_GetCityListBasedSatisfactionRateList //
 CREATE PROCEDURE sp_ServiceLayer_GetCityListBasedSatisfactionRateList(pintInstitutionTypeID INT, pintSurveyType INT, pstrCityIDList VARCHAR(4000), pintYear INT, pintStartMonth INT, pintEndMonth INT)
 BEGIN
-  SELECT c.CityID, c.CityName, ROUND(AVG(s.TotalPoint), 2) AS Rate, COUNT(*) AS NumberOfSurvey
-  FROM SurveyInstance s
-  JOIN Institution i ON i.InstitutionID = s.InstitutionID
-  JOIN District d ON d.DistrictID = i.DistrictID
-  JOIN Province p ON p.ProvinceID = d.ProvinceID
-  JOIN City c ON c.CityID = p.CityID
-  WHERE FIND_IN_SET(c.CityID, pstrCityIDList) > 0 AND i.InstitutionTypeID = pintInstitutionTypeID AND s.SurveyType = pintSurveyType AND YEAR(s.ApplicationDate) = pintYear
+  SELECT s.CityID, s.CityName, ROUND(AVG(s.TotalPoint), 2) AS Rate, COUNT(*) AS NumberOfSurvey
+  FROM SurveyInstancePlace s
+  WHERE FIND_IN_SET(s.CityID, pstrCityIDList) > 0 AND s.InstitutionTypeID = pintInstitutionTypeID AND s.SurveyType = pintSurveyType AND YEAR(s.ApplicationDate) = pintYear
     AND MONTH(s.ApplicationDate) BETWEEN pintStartMonth AND pintEndMonth
-  GROUP BY c.CityID, c.CityName ORDER BY c.CityName;
+  GROUP BY s.CityID, s.CityName ORDER BY s.CityName;
 END //
 DROP PROCEDURE IF EXISTS sp_ServiceLayer_GetInstitutionBasedSatisfactionRateMonthlyList //
 CREATE PROCEDURE sp_ServiceLayer_GetInstitutionBasedSatisfactionRateMonthlyList(pintInstitutionID INT, pintSurveyType INT, pintStartYear INT, pintEndYear INT)

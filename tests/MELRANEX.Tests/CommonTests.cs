@@ -153,16 +153,16 @@ namespace Tests
         public void LookupsFilterOneLevelAndOrderByName()
         {
             string tag = Db.Unique("");
-            int city = Db.Insert("INSERT INTO City (CityName) VALUES (@p0)", "City" + tag);
-            int otherCity = Db.Insert("INSERT INTO City (CityName) VALUES (@p0)", "Other" + tag);
-            int provinceB = Db.Insert("INSERT INTO Province (ProvinceName, CityID) VALUES (@p0, @p1)", "B" + tag, city);
-            int provinceA = Db.Insert("INSERT INTO Province (ProvinceName, CityID) VALUES (@p0, @p1)", "A" + tag, city);
-            Db.Insert("INSERT INTO Province (ProvinceName, CityID) VALUES (@p0, @p1)", "C" + tag, otherCity);
-            int district = Db.Insert("INSERT INTO District (DistrictName, ProvinceID) VALUES (@p0, @p1)", "District" + tag, provinceA);
-            Db.Insert("INSERT INTO District (DistrictName, ProvinceID) VALUES (@p0, @p1)", "Elsewhere" + tag, provinceB);
-            int type = Db.Insert("INSERT INTO InstitutionType (InstitutionTypeName) VALUES (@p0)", "Type" + tag);
-            int institution = Db.Insert("INSERT INTO Institution (InstitutionName, DistrictID, InstitutionTypeID) VALUES (@p0, @p1, @p2)", "Hospital" + tag, district, type);
-            int department = Db.Insert("INSERT INTO Department (DepartmentName) VALUES (@p0)", "Department" + tag);
+            int city = Db.City("City" + tag);
+            int otherCity = Db.City("Other" + tag);
+            int provinceB = Db.Province("B" + tag, city);
+            int provinceA = Db.Province("A" + tag, city);
+            Db.Province("C" + tag, otherCity);
+            int district = Db.District("District" + tag, provinceA);
+            Db.District("Elsewhere" + tag, provinceB);
+            int type = Db.InstitutionType("Type" + tag);
+            int institution = Db.Institution("Hospital" + tag, district, type);
+            int department = Db.Department("Department" + tag);
 
             Assert.Equal(new[] { provinceA, provinceB }, Ids(CommonFactory.GetProvinceListByCityID(city), "ProvinceID"));
             Assert.Equal(new[] { district }, Ids(CommonFactory.GetDistrictListByProvinceID(provinceA), "DistrictID"));

@@ -74,20 +74,19 @@ namespace Tests
         public void ReportsGiveRateAndCountForEachKpi()
         {
             string tag = Db.Unique("");
-            int city = Db.Insert("INSERT INTO City (CityName) VALUES (@p0)", "City" + tag);
-            int emptyCity = Db.Insert("INSERT INTO City (CityName) VALUES (@p0)", "Empty" + tag);
-            int provinceB = Db.Insert("INSERT INTO Province (ProvinceName, CityID) VALUES (@p0, @p1)", "B" + tag, city);
-            int provinceA = Db.Insert("INSERT INTO Province (ProvinceName, CityID) VALUES (@p0, @p1)", "A" + tag, city);
-            int districtA = Db.Insert("INSERT INTO District (DistrictName, ProvinceID) VALUES (@p0, @p1)", "DA" + tag, provinceA);
-            int districtB = Db.Insert("INSERT INTO District (DistrictName, ProvinceID) VALUES (@p0, @p1)", "DB" + tag, provinceB);
-            int hospital = Db.Insert("INSERT INTO InstitutionType (InstitutionTypeName) VALUES (@p0)", "Hospital" + tag);
-            int clinic = Db.Insert("INSERT INTO InstitutionType (InstitutionTypeName) VALUES (@p0)", "Clinic" + tag);
-            string insert = "INSERT INTO Institution (InstitutionName, DistrictID, InstitutionTypeID) VALUES (@p0, @p1, @p2)";
-            int main = Db.Insert(insert, "Main" + tag, districtA, hospital);
-            int north = Db.Insert(insert, "North" + tag, districtB, hospital);
-            int small = Db.Insert(insert, "Small" + tag, districtA, clinic);
-            int surgery = Db.Insert("INSERT INTO Department (DepartmentName) VALUES (@p0)", "Surgery" + tag);
-            int eyes = Db.Insert("INSERT INTO Department (DepartmentName) VALUES (@p0)", "Eyes" + tag);
+            int city = Db.City("City" + tag);
+            int emptyCity = Db.City("Empty" + tag);
+            int provinceB = Db.Province("B" + tag, city);
+            int provinceA = Db.Province("A" + tag, city);
+            int districtA = Db.District("DA" + tag, provinceA);
+            int districtB = Db.District("DB" + tag, provinceB);
+            int hospital = Db.InstitutionType("Hospital" + tag);
+            int clinic = Db.InstitutionType("Clinic" + tag);
+            int main = Db.Institution("Main" + tag, districtA, hospital);
+            int north = Db.Institution("North" + tag, districtB, hospital);
+            int small = Db.Institution("Small" + tag, districtA, clinic);
+            int surgery = Db.Department("Surgery" + tag);
+            int eyes = Db.Department("Eyes" + tag);
 
             SurveyType type = SurveyType.Yatakli;
             int t = (int)type;

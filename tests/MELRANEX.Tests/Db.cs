@@ -42,6 +42,36 @@ namespace Tests
             return Convert.ToInt32(Scalar(sql, values));
         }
 
+        public static int City(string name)
+        {
+            return Insert("INSERT INTO City (CityName) VALUES (@p0)", name);
+        }
+
+        public static int Province(string name, int cityID)
+        {
+            return Insert("INSERT INTO Province (ProvinceName, CityID) VALUES (@p0, @p1)", name, cityID);
+        }
+
+        public static int District(string name, int provinceID)
+        {
+            return Insert("INSERT INTO District (DistrictName, ProvinceID) VALUES (@p0, @p1)", name, provinceID);
+        }
+
+        public static int InstitutionType(string name)
+        {
+            return Insert("INSERT INTO InstitutionType (InstitutionTypeName) VALUES (@p0)", name);
+        }
+
+        public static int Institution(string name, int districtID, int institutionTypeID)
+        {
+            return Insert("INSERT INTO Institution (InstitutionName, DistrictID, InstitutionTypeID) VALUES (@p0, @p1, @p2)", name, districtID, institutionTypeID);
+        }
+
+        public static int Department(string name)
+        {
+            return Insert("INSERT INTO Department (DepartmentName) VALUES (@p0)", name);
+        }
+
         public static string Unique(string prefix)
         {
             return prefix + Guid.NewGuid().ToString("N").Substring(0, 10);
