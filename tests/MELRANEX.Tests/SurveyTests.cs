@@ -9,16 +9,10 @@ namespace Tests
 {
     public class SurveyFormTests
     {
-        static int NewQuestion(int groupID, QuestionType type, int displayOrder)
-        {
-            return Db.Insert("INSERT INTO SurveyQuestion (SurveyQuestionText, SurveyQuestionNumber, SurveyQuestionFieldTypeID, SurveyQuestionGroupID, DisplayOrderNumber) VALUES (@p0, 1, @p1, @p2, @p3)",
-                Db.Unique("question"), (int)type, groupID, displayOrder);
-        }
-
         [Fact]
         public void ChoiceIsSavedAfterItsSiblingsLoadedUpdatedAndDeleted()
         {
-            int questionID = NewQuestion(0, QuestionType.RadioButton, 1);
+            int questionID = SurveyForm.Question(0, QuestionType.RadioButton, 1);
             string text = Db.Unique("choice");
             Assert.True(new QuestionChoice { QuestionChoiceText = "first", QuestionID = questionID, Point = 1 }.Save());
             Assert.True(new QuestionChoice { QuestionChoiceText = text, QuestionID = questionID, Point = 4 }.Save());
@@ -123,7 +117,7 @@ namespace Tests
             return Db.Insert("INSERT INTO SurveyQuestionGroup (SurveyQuestionGroupName, SurveyType, DisplayOrderNumber) VALUES (@p0, @p1, @p2)", Db.Unique("group"), (int)SurveyType.Poliklinik, order);
         }
 
-        static int Question(int groupID, QuestionType type, int order)
+        public static int Question(int groupID, QuestionType type, int order)
         {
             return Db.Insert("INSERT INTO SurveyQuestion (SurveyQuestionText, SurveyQuestionFieldTypeID, SurveyQuestionGroupID, DisplayOrderNumber) VALUES (@p0, @p1, @p2, @p3)", Db.Unique("question"), (int)type, groupID, order);
         }
