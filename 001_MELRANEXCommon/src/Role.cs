@@ -189,7 +189,7 @@ namespace MELRANEX.Common
 			Database db = DatabaseFactory.CreateDatabase(Constants.CONNECTION_STRING_NAME);
 			DbCommand cmd = db.GetStoredProcCommand(Constants.SP_COMMON_ROLE_PAGES_DELETE);
 			db.AddInParameter(cmd, "@pintRoleID", DbType.Int32, this.RoleID);		
-			if(db.ExecuteNonQuery(cmd) > 0)
+			if(db.ExecuteNonQuery(cmd) >= 0)
 			{
 				return this.SaveRolePages();
 			}

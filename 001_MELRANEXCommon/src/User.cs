@@ -327,7 +327,7 @@ namespace MELRANEX.Common
 			Database db = DatabaseFactory.CreateDatabase(Constants.CONNECTION_STRING_NAME);
 			DbCommand cmd = db.GetStoredProcCommand(Constants.SP_COMMON_USER_ROLES_DELETE);
 			db.AddInParameter(cmd, "@pintUserID", DbType.Int32, this.UserID);		
-			if(db.ExecuteNonQuery(cmd) > 0)
+			if(db.ExecuteNonQuery(cmd) >= 0)
 			{
 				return this.SaveUserRoles();
 			}

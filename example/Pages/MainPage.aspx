@@ -1,6 +1,12 @@
 <%@ Page Language="C#" Inherits="MELRANEX.Common.Caching.PublicPage" %>
 <script runat="server">
-    // PublicPage.OnLoad returns before the Load event on this page, so the login runs on the click.
+    // Coming back to the main page logs the user out.
+    void Page_Load(object sender, EventArgs e)
+    {
+        if (!IsPostBack)
+            Session.Remove("CurrentUser");
+    }
+
     void Login_Click(object sender, EventArgs e)
     {
         if (Username.Text.Trim() == "")

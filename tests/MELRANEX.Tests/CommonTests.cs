@@ -72,6 +72,11 @@ namespace Tests
             Assert.True(updated.Delete());
             Assert.Equal(0, new Role(role.RoleID).RoleID);
             Assert.Equal(0, Db.Int("SELECT COUNT(*) FROM RolePages WHERE RoleID = @p0", role.RoleID));
+
+            Role bare = NewRole();
+            bare.Pages = new Hashtable { { first, new Page(first) } };
+            Assert.True(bare.Update());
+            Assert.Equal(new[] { first }, Keys(new Role(bare.RoleID).Pages));
         }
 
         [Fact]
@@ -106,6 +111,12 @@ namespace Tests
             Assert.Equal(0, gone.UserID);
             Assert.Null(gone.Roles);
             Assert.Equal(0, Db.Int("SELECT COUNT(*) FROM UserRoles WHERE UserID = @p0", user.UserID));
+
+            User bare = new User { Username = Db.Unique("user"), Password = "pw", Roles = new Hashtable() };
+            Assert.True(bare.Save());
+            bare.Roles = new Hashtable { { first.RoleID, first } };
+            Assert.True(bare.Update());
+            Assert.Equal(new[] { first.RoleID }, Keys(new User(bare.UserID).Roles));
         }
 
         [Fact]

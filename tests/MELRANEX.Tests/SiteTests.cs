@@ -57,7 +57,7 @@ namespace Tests
         }
 
         [Fact]
-        public void DemoLogsInAndSeesItsNameAndKpis()
+        public void DemoLogsInSeesItsNameAndKpisAndIsLoggedOutOnTheMainPage()
         {
             HttpClient client = Client();
             HttpResponseMessage login = Login(client, "demo", "demo");
@@ -70,6 +70,9 @@ namespace Tests
             Assert.Contains("Demo User", page);
             Assert.Contains("GetInstitutionBasedSatisfactionRate (Value)", page);
             Assert.Contains("GetInstitutionBasedSatisfactionRateMonthlyList (Monthly list)", page);
+
+            Assert.Equal(HttpStatusCode.OK, client.GetAsync("Pages/MainPage.aspx").Result.StatusCode);
+            Assert.Equal("/Pages/ErrorPage.aspx", RedirectOf(client, "Pages/Dashboard.aspx"));
         }
 
         [Fact]

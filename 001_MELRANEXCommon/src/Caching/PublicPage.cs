@@ -62,6 +62,7 @@ namespace MELRANEX.Common.Caching
 			DictionaryEntry de;
 			if ((this.RelativePath == "Pages/MainPage.aspx") || (this.RelativePath == "Pages/ErrorPage.aspx"))
 			{
+				base.OnLoad (e);
 				return;
 			}
 			if ((this.CurrentUser != null) && (null != this.CurrentUser.AuthorizedPages))
