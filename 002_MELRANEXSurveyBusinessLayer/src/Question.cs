@@ -216,8 +216,8 @@ namespace MELRANEX.Survey.BusinessLayer
         }
 
         /// <summary>
-        /// Only the result of the last choice's Save is returned, so earlier failures are lost;
-        /// with no choices the result is false.
+        /// A failed choice's Save stops the loop and yields false; with no choices the result is
+        /// false.
         /// </summary>
         private bool SaveQuestionChoices()
         {
@@ -229,6 +229,10 @@ namespace MELRANEX.Survey.BusinessLayer
                 // Each choice is tied to the new question ID before it is saved.
                 _questionChoice.QuestionID = this.QuestionID;
                 _save = _questionChoice.Save();
+                if (!_save)
+                {
+                    break;
+                }
             }
             return _save;
         }

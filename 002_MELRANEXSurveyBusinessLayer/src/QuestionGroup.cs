@@ -201,7 +201,7 @@ namespace MELRANEX.Survey.BusinessLayer
         }
 
         /// <summary>
-        /// Only the last question's Save result is returned, and an empty list yields false.
+        /// A failed question's Save stops the loop and yields false, as does an empty list.
         /// </summary>
         private bool SaveQuestions()
         {
@@ -213,6 +213,10 @@ namespace MELRANEX.Survey.BusinessLayer
                 // Each child question is linked to the new group ID before it is saved.
                 _question.QuestionGroupID=this.QuestionGroupID;
                 _save = _question.Save();
+                if (!_save)
+                {
+                    break;
+                }
             }
             return _save;
         }
@@ -239,17 +243,19 @@ namespace MELRANEX.Survey.BusinessLayer
         }
 
         /// <summary>
-        /// Questions must be non-null; the result reflects only the last question's Update.
+        /// Returns false when Questions is null or empty; otherwise it returns only the last
+        /// question's Update.
         /// </summary>
         private bool UpdateQuestions()
         {
             Question _question;
             bool _save = false;
-            foreach (DictionaryEntry _de in this.Questions)
-            {
-                _question = (Question)_de.Value;
-                _save = _question.Update();
-            }
+            if (this.Questions != null)
+                foreach (DictionaryEntry _de in this.Questions)
+                {
+                    _question = (Question)_de.Value;
+                    _save = _question.Update();
+                }
             return _save;
         }
     }

@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Data;
 using System.Data.Common;
+using System.Transactions;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
 
@@ -197,21 +198,25 @@ namespace MELRANEX.Survey.BusinessLayer {
            
             int savedSurveyID = 0;
 
-            // Insert Survey Info
-            savedSurveyID = SaveSurveyInfo();
+            // The steps run in one transaction, so a failure part way leaves no rows behind.
+            using( TransactionScope scope = new TransactionScope() ) {
+                // Insert Survey Info
+                savedSurveyID = SaveSurveyInfo();
 
-            // Departments and answers are written only after the insert has returned a positive
-            // new ID, because both are keyed by SurveyID. The steps are separate calls with no
-            // transaction, so a failure part way leaves the survey row and any rows already
-            // written in place.
-            if(  savedSurveyID > 0 ) {
-                SurveyID = savedSurveyID;
+                // Departments and answers are written only after the insert has returned a positive
+                // new ID, because both are keyed by SurveyID.
+                if(  savedSurveyID > 0 ) {
+                    SurveyID = savedSurveyID;
 
-                // Insert Survey Departments
-                if( SaveDepartments() ) {
+                    // Insert Survey Departments
+                    if( SaveDepartments() ) {
 
-                    // Insert Survey Answers
-                    return SaveSurveyAnswers();
+                        // Insert Survey Answers
+                        if( SaveSurveyAnswers() ) {
+                            scope.Complete();
+                            return true;
+                        }
+                    }
                 }
             }
             return false;
@@ -239,13 +244,21 @@ namespace MELRANEX.Survey.BusinessLayer {
         /// </summary>
         public bool Update() 
         {
-            //Update Survey Info
-            if(UpdateSurveyInfo())
+            // As in Save, a failed step leaves the survey as it was.
+            using (TransactionScope scope = new TransactionScope())
             {
-                //Update Survey Departmets
-                if(UpdateDepartmens())
+                //Update Survey Info
+                if(UpdateSurveyInfo())
                 {
-                    return UpdateSurveyAnswers();
+                    //Update Survey Departmets
+                    if(UpdateDepartmens())
+                    {
+                        if(UpdateSurveyAnswers())
+                        {
+                            scope.Complete();
+                            return true;
+                        }
+                    }
                 }
             }
             return false;
@@ -439,8 +452,7 @@ namespace MELRANEX.Survey.BusinessLayer {
                     DB.AddInParameter(DBC, "@pintSurveyID", DbType.Int32, SurveyID);
                     DB.AddInParameter(DBC, "@pintDepartmentID", DbType.Int32, Convert.ToInt32(deptDE.Key.ToString()));
 
-                    // As with the answers, only a negative count stops the loop. Rows already
-                    // inserted for earlier departments stay in the database if a later one fails.
+                    // As with the answers, only a negative count stops the loop.
                     if(DB.ExecuteNonQuery(DBC) < 0) {
                         return false;
                     }
@@ -467,6 +479,13 @@ namespace MELRANEX.Survey.BusinessLayer {
             if ( null != QuestionAnswers ) {                
                 foreach(DictionaryEntry questionAnswerDE in QuestionAnswers) {                    
                     selectedChoice = (QuestionChoice)questionAnswerDE.Value;
+                    // An unanswered question has no choice in the list, keyed by its question ID;
+                    // it is recorded like a choice ID of zero.
+                    if (null == selectedChoice)
+                    {
+                        selectedChoice = new QuestionChoice();
+                        selectedChoice.QuestionID = Convert.ToInt32(questionAnswerDE.Key);
+                    }
                     
                     DBC = DB.GetStoredProcCommand(Constants.SP_SURVEY_INSTANCE_QUESTION_ANSWER_INSERT);                    
                     DB.AddInParameter(DBC, "@pintSurveyID", DbType.Int32, SurveyID);
@@ -488,7 +507,6 @@ namespace MELRANEX.Survey.BusinessLayer {
 
                     // Only a negative row count is treated as failure. Zero rows, which a
                     // procedure can return when row counting is switched off, counts as success.
-                    // Inserts done before a failure are not undone.
                     if(DB.ExecuteNonQuery(DBC) < 0) {
                         return false;
                     }
@@ -534,8 +552,6 @@ namespace MELRANEX.Survey.BusinessLayer {
         /// <returns></returns>
         private bool UpdateDepartmens() {
             // Departments are replaced by deleting them all and inserting the current list again.
-            // The delete must report more than zero rows, so a survey that has no department rows
-            // yet cannot be updated through here.
             if(this.DeleteAllSurveyDepartments()) {
                 return this.SaveDepartments();
             }
@@ -596,7 +612,8 @@ namespace MELRANEX.Survey.BusinessLayer {
             DbCommand DBC = DB.GetStoredProcCommand(Constants.SP_SURVEY_SURVEY_DEPARTMENT_DELETE_BY_SURVEY_ID);
             DB.AddInParameter(DBC, "@pintSurveyID", DbType.Int32, SurveyID);
             
-            if(DB.ExecuteNonQuery(DBC) > 0) {
+            // A survey with no department rows yet has nothing to delete, which is no failure.
+            if(DB.ExecuteNonQuery(DBC) >= 0) {
                 return true;
             }
             return false;

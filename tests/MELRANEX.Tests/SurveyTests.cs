@@ -88,6 +88,12 @@ namespace Tests
             Assert.Equal(0, new QuestionGroup(group.QuestionGroupID).QuestionGroupID);
             Assert.Equal(0, Db.Int("SELECT COUNT(*) FROM SurveyQuestion WHERE SurveyQuestionGroupID = @p0", group.QuestionGroupID));
             Assert.Equal(0, Db.Int("SELECT COUNT(*) FROM SurveyQuestionChoice WHERE SurveyQuestionID = @p0", question.QuestionID));
+
+            QuestionGroup empty = new QuestionGroup(Db.Insert("INSERT INTO SurveyQuestionGroup (SurveyQuestionGroupName, SurveyType) VALUES (@p0, @p1)", Db.Unique("group"), (int)SurveyType.Yatakli));
+            empty.Description = "no questions";
+            empty.Update();
+            Assert.Equal("no questions", new QuestionGroup(empty.QuestionGroupID).Description);
+            Assert.True(empty.Delete());
         }
     }
 
@@ -142,13 +148,14 @@ namespace Tests
             this.form = form;
         }
 
-        int Record(int institutionID, DateTime date)
+        int Record(int institutionID, DateTime date, bool answered = true, SortedList departments = null)
         {
             Survey survey = new Survey(SurveyType.Poliklinik);
             survey.QuestionAnswers[form.Late] = new QuestionChoice(form.LateHigh);
             survey.QuestionAnswers[form.Early] = new QuestionChoice(form.EarlyLow);
-            survey.QuestionAnswers[form.Text] = new QuestionChoice { QuestionID = form.Text, QuestionChoiceOtherText = "kind staff" };
-            survey.Departments = new SortedList { { 11, 0 }, { 12, 0 } };
+            if (answered)
+                survey.QuestionAnswers[form.Text] = new QuestionChoice { QuestionID = form.Text, QuestionChoiceOtherText = "kind staff" };
+            survey.Departments = departments ?? new SortedList { { 11, 0 }, { 12, 0 } };
             survey.InstitutionID = institutionID;
             survey.SurveyDate = date;
             survey.Gender = Gender.Erkek;
@@ -215,11 +222,30 @@ namespace Tests
         }
 
         [Fact]
-        public void UpdateStoresAgeChoiceAndText()
+        public void UnansweredQuestionIsRecordedWithoutAChoiceAndAnsweredByUpdate()
+        {
+            int id = Record(1, new DateTime(2026, 4, 7), false);
+            Assert.Equal(3, Db.Int("SELECT COUNT(*) FROM SurveyInstanceQuestionAnswer WHERE SurveyInstanceID = @p0", id));
+
+            Survey survey = new Survey(id);
+            Assert.Equal(0, Selected(survey, 1, 0).QuestionChoiceID);
+            Selected(survey, 1, 0).QuestionChoiceOtherText = "late";
+            Assert.True(survey.Update());
+            Assert.Equal("late", Selected(new Survey(id), 1, 0).QuestionChoiceOtherText);
+        }
+
+        [Fact]
+        public void FailedUpdateChangesNothingAndUpdateStoresAgeChoiceAndText()
         {
             int id = Record(1, new DateTime(2026, 4, 6));
             Survey survey = new Survey(id);
             survey.Age = 41;
+            survey.Departments = null;
+            Assert.False(survey.Update());
+            Survey kept = new Survey(id);
+            Assert.Equal(40, kept.Age);
+            Assert.Equal(new[] { 11, 12 }, kept.Departments.Keys.Cast<int>());
+
             ((Question)((QuestionGroup)survey.QuestionGroups.GetByIndex(0)).Questions.GetByIndex(1)).SelectedChoice = new QuestionChoice(form.LateLow);
             Selected(survey, 1, 0).QuestionChoiceOtherText = "slow desk";
             survey.Departments = new SortedList { { 13, 0 } };
@@ -253,10 +279,22 @@ namespace Tests
         }
 
         [Fact]
-        public void SaveWithoutDepartmentsFails()
+        public void SaveWithoutDepartmentsFailsAndLeavesNoSurvey()
         {
+            int count = Db.Int("SELECT COUNT(*) FROM SurveyInstance");
             Survey survey = new Survey(SurveyType.Poliklinik) { SurveyDate = DateTime.Today, RecordedDate = DateTime.Today };
             Assert.False(survey.Save());
+            Assert.Equal(count, Db.Int("SELECT COUNT(*) FROM SurveyInstance"));
+        }
+
+        [Fact]
+        public void SurveyWithoutDepartmentsIsUpdatedWithOne()
+        {
+            int id = Record(1, new DateTime(2026, 4, 8), true, new SortedList());
+            Survey survey = new Survey(id);
+            survey.Departments = new SortedList { { 14, 0 } };
+            Assert.True(survey.Update());
+            Assert.Equal(new[] { 14 }, new Survey(id).Departments.Keys.Cast<int>());
         }
     }
 }
