@@ -352,16 +352,16 @@ namespace MELRANEX.Common
 
 		public static int CheckUserLock(string Username)
 		{
-			int totalFaticueCount = 0;
+			int falseAttemptsCount = 0;
 			Database db = DatabaseFactory.CreateDatabase(Constants.CONNECTION_STRING_NAME);
 			DbCommand cmd = db.GetStoredProcCommand(Constants.SP_COMMON_USER_LOCK_CONTROL);
 
 			db.AddInParameter(cmd, "@pstrUsername", DbType.String, Username);
 			if (db.ExecuteScalar(cmd).ToString() != "")
 			{
-				totalFaticueCount = Convert.ToInt32(db.ExecuteScalar(cmd));
+				falseAttemptsCount = Convert.ToInt32(db.ExecuteScalar(cmd));
 			}
-			return totalFaticueCount;
+			return falseAttemptsCount;
 
 		}
 	}

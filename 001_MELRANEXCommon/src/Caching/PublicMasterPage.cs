@@ -11,7 +11,7 @@ namespace MELRANEX.Common.Caching
 			get
 			{
 
-				if (null == (User)Session["CurrentUser"])
+				if (null == Session["CurrentUser"])
 				{
 					Response.Redirect(this.ApplicationBag.SiteRoot + "Pages/MainPage.aspx");
 					return null;

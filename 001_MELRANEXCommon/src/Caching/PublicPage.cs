@@ -45,7 +45,7 @@ namespace MELRANEX.Common.Caching
 			get
 			{
 
-				if (null == (User)Session["CurrentUser"])
+				if (null == Session["CurrentUser"])
 				{
 					return null;
 				}
