@@ -251,7 +251,7 @@ namespace MELRANEX.Survey.BusinessLayer {
                 if(UpdateSurveyInfo())
                 {
                     //Update Survey Departmets
-                    if(UpdateDepartmens())
+                    if(UpdateDepartments())
                     {
                         if(UpdateSurveyAnswers())
                         {
@@ -550,7 +550,7 @@ namespace MELRANEX.Survey.BusinessLayer {
         /// Updates departments according to user selections
         /// </summary>
         /// <returns></returns>
-        private bool UpdateDepartmens() {
+        private bool UpdateDepartments() {
             // Departments are replaced by deleting them all and inserting the current list again.
             if(this.DeleteAllSurveyDepartments()) {
                 return this.SaveDepartments();
