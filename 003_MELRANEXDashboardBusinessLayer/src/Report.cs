@@ -21,7 +21,7 @@ namespace MELRANEX.Dashboard.BusinessLayer
             DataSet _DataSet;
             // An unknown Kpis value, a null reply or a reply with no tables all yield this empty
             // table, so callers cannot tell failure from no data.
-            DataTable _DataTable = new DataTable(); ;
+            DataTable _DataTable = new DataTable();
             // A new proxy is made per call, so each request uses the service address and settings
             // the proxy carries by default.
             Service _Service = new Service();
